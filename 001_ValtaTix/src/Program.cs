@@ -1,0 +1,56 @@
+using System;
+using System.Windows.Forms;
+using ValtaTix;
+using System.Diagnostics;
+using System.Threading;
+
+namespace ValtaTix
+{
+    static class Program
+    {
+        /// <summary>
+        /// アプリケーションのメイン エントリ ポイントです。
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            if (OS6Security.IsOS6() && !OS6Security.IsAdmin())
+            {
+                /* 同一セッション内でアプリケーションが２つ以上起動していなければ */
+                if (OS6Security.GetProcessCountByCurrentSid() <= 1)
+                {
+                    Process prs = null;
+                    if (!OS6Security.StartElevated(out prs))
+                    {
+                        return;
+                    }
+
+                    /* EXE起動開始が確認できるまでループ */
+                    while (prs != null)
+                    {
+                        if (OS6Security.IsProcessAlive(prs.Id))
+                        {
+                            break;
+                        }
+
+                        Thread.Sleep(1);
+                    }
+
+                    /* EXE終了が確認できるまでループ */
+                    while (prs != null && !prs.HasExited)
+                    {
+                        Thread.Sleep(1);
+                    }
+                }
+            }
+            else
+            {
+                // The relative ".\lib" resolves against the current directory, not the
+                // executable's folder.
+                Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH") + ";.\\lib");
+                Application.SetCompatibleTextRenderingDefault(false);
+                Application.Run(new MainForm());
+            }
+        }
+    }
+}
