@@ -1105,7 +1105,7 @@ namespace ValtaTix
 
       if (pException.Status ==  System.Net.WebExceptionStatus.Success)
       {
-        if (pFault == LicServer.SrvFault.None)
+        if (pFault == LicServer.SrvFault.NoError)
         {
           return;
         }
@@ -1155,7 +1155,7 @@ namespace ValtaTix
         mMBox.Text = pException.Message;
       }
       // The progress bar is turned off on every notification, with or without a fault.
-      statusStripBar.Mode = LimaForms.ActionMode.Off;
+      statusStripBar.Mode = LimaForms.ActionMode.None;
     }
     
     private void mRtData_OnError(string pMessage)
@@ -1738,7 +1738,7 @@ namespace ValtaTix
       this.statusStripBar.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
       this.statusStripBar.Interval = 350;
       resources.ApplyResources(this.statusStripBar, "statusStripBar");
-      this.statusStripBar.Mode = LimaForms.ActionMode.Off;
+      this.statusStripBar.Mode = LimaForms.ActionMode.None;
       this.statusStripBar.Name = "statusStripBar";
       // 
       // pnContact

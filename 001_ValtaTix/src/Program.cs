@@ -48,6 +48,8 @@ namespace ValtaTix
                 // The relative ".\lib" resolves against the current directory, not the
                 // executable's folder.
                 Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH") + ";.\\lib");
+                DLLoader.Path = new string[] { System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\lib" };
+                AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(DLLoader.Load);
                 Application.SetCompatibleTextRenderingDefault(false);
                 Application.Run(new MainForm());
             }
