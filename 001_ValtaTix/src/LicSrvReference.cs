@@ -14,9 +14,13 @@ namespace com.peltavo.licsrv
     [WebServiceBinding(Name = "licServerBinding", Namespace = "urn:licServer")]
     public class licServer : SoapHttpClientProtocol
     {
+        // Read once, before the first client is made: under Mono that switches the process to
+        // System.Web's configuration, which does not hold the program's appSettings.
+        private static readonly string ConfiguredUrl = ConfigurationManager.AppSettings["licServerUrl"];
+
         public licServer()
         {
-            this.Url = ConfigurationManager.AppSettings["licServerUrl"];
+            this.Url = ConfiguredUrl;
         }
 
         [SoapDocumentMethod("urn:licServer#login", RequestNamespace = "urn:licServer", ResponseNamespace = "urn:licServer")]
