@@ -31,7 +31,7 @@ namespace ValtaTix.Tests
 
         public void Dispose()
         {
-            mServer.Kill();
+            if (!mServer.HasExited) mServer.Kill();
             if (Directory.Exists(Kept))
             {
                 if (Directory.Exists(DataDir)) Directory.Delete(DataDir, true);
