@@ -20,7 +20,7 @@ namespace ValtaTix
         {
             string tmp="";
             foreach( AssemblyName tAsm in Assembly.GetExecutingAssembly().GetReferencedAssemblies() )
-                if( tAsm.FullName.Substring(0, tAsm.FullName.IndexOf(","))==pArgs.Name.Substring(0, pArgs.Name.IndexOf(","))  )
+                if( tAsm.FullName.Split(',')[0]==pArgs.Name.Split(',')[0]  )
                 {
                     foreach( string path in mPath )
                     {
@@ -29,15 +29,15 @@ namespace ValtaTix
                             tmp += "\\";                                     
                         // A request for "Foo, Version=..." in folder "C:\lib" gives
                         // "C:\lib\Foo.dll".
-                        tmp = tmp + pArgs.Name.Substring(0, pArgs.Name.IndexOf("," )) + ".dll";
+                        tmp = tmp + pArgs.Name.Split(',')[0] + ".dll";
                         if( File.Exists( tmp ))
                             return System.Reflection.Assembly.LoadFrom( tmp );
                     }
                 }
 
-                // Reached when no file exists; tmp then holds the last path built, or "" if
-                // nothing was searched.
-                return System.Reflection.Assembly.LoadFrom( tmp );
+                // Reached when no file exists: null lets the runtime report the assembly as not
+                // found.
+                return null;
         }
         static internal Array Path
         {

@@ -85,6 +85,7 @@ namespace ValtaTix
             iProc.StartInfo.CreateNoWindow = true;
             iProc.Start();
             mHostID = iProc.StandardOutput.ReadToEnd();
+            iProc.Dispose();
             // Output "ABC123\r\n" becomes "ABC123". CRLF pairs are removed even in the middle.
             mHostID = Regex.Replace(mHostID, "\r\n", "");
 
@@ -168,6 +169,7 @@ namespace ValtaTix
                         Logout();
                         return true;
                     }
+                    Logout();
                 }
             }
             catch (WebException e)
@@ -191,10 +193,10 @@ namespace ValtaTix
                 if (Login())
                 {
                     ProcessServerFault("0", SrvAction.SetLicenseRequest);
-                    // Success needs both a "0" fault from the request and a successful Logout.
-                    if (ProcessServerFault(mLicServer.setLicenseRequest(mSessionId, pLicKey, mHostID, mHostName, tAddr), SrvAction.SetLicenseRequestCompleted))
-                        if (Logout())
-                            return true;
+                    // Success needs both a "0" fault from the request and a successful Logout; the
+                    // single & logs out after a fault too.
+                    if (ProcessServerFault(mLicServer.setLicenseRequest(mSessionId, pLicKey, mHostID, mHostName, tAddr), SrvAction.SetLicenseRequestCompleted) & Logout())
+                        return true;
                 }
             }
             catch (WebException e)
@@ -217,9 +219,8 @@ namespace ValtaTix
                     // The out value named sig is treated as the fault code.
                     tLicense = mLicServer.getLicense(mSessionId, pLicKey, out sig);
 
-                    if (ProcessServerFault(sig, SrvAction.GetLicenseCompleted))
-                        if (Logout())
-                            return true;
+                    if (ProcessServerFault(sig, SrvAction.GetLicenseCompleted) & Logout())
+                        return true;
                 }
             }
             catch (WebException e)
@@ -271,9 +272,8 @@ namespace ValtaTix
                         if (valid)
                             comp = "500";
 
-                    if (ProcessServerFault(comp, SrvAction.GetKeyInfoCompleted))
-                        if (Logout())
-                            return true;
+                    if (ProcessServerFault(comp, SrvAction.GetKeyInfoCompleted) & Logout())
+                        return true;
                 }
             }
             catch (WebException e)

@@ -28,9 +28,8 @@ namespace ValtaTix
                 Directory.CreateDirectory( tPath );
 
 
-            string[] tFiles = Directory.GetFileSystemEntries( tPath );
-            // Deletes any entry created more than 10 days ago. Subdirectories are included in the
-            // list, but File.Delete cannot remove them.
+            string[] tFiles = Directory.GetFiles( tPath );
+            // Deletes any file created more than 10 days ago; subdirectories are left alone.
             for( int i = 0; i < tFiles.Length; i++ )
                 if( File.GetCreationTime( tFiles[i] ).AddDays( 10 ) < DateTime.Now )
                     File.Delete( tFiles[i] );

@@ -26,7 +26,7 @@ namespace ValtaTix
     private string mLicenseDir = "";
     private Logger mLogger;
     private bool mKeyformatInvalid;
-    private static SplashForm splash;
+    private static volatile SplashForm splash;
     private string mVersion;
     /// <summary>
     /// These values are indexes into mPanels, so they must match the order of the array built in
@@ -1276,7 +1276,7 @@ namespace ValtaTix
       // Give splash screen some time to load
       System.Threading.Thread.Sleep(500);
 
-      while (splash.GetUpMilliseconds() < 1000) System.Threading.Thread.Sleep(250);
+      while (splash == null || splash.GetUpMilliseconds() < 1000) System.Threading.Thread.Sleep(250);
 
       SplashThread.Abort();      
       return;

@@ -28,7 +28,7 @@ namespace ValtaTix
                     /* EXE起動開始が確認できるまでループ */
                     while (prs != null)
                     {
-                        if (OS6Security.IsProcessAlive(prs.Id))
+                        if (OS6Security.IsProcessAlive(prs.Id) || prs.HasExited)
                         {
                             break;
                         }
@@ -45,9 +45,7 @@ namespace ValtaTix
             }
             else
             {
-                // The relative ".\lib" resolves against the current directory, not the
-                // executable's folder.
-                Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH") + ";.\\lib");
+                Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH") + ";" + System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\lib");
                 DLLoader.Path = new string[] { System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\lib" };
                 AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(DLLoader.Load);
                 Application.SetCompatibleTextRenderingDefault(false);

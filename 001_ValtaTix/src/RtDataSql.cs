@@ -465,8 +465,7 @@ namespace ValtaTix
 
         /// <summary>
         /// Rows are copied from licenses.sdb in the order address, contact, licenses. A host with
-        /// no address or contact row in the old file makes the whole copy fail before its licenses
-        /// are reached.
+        /// no address or contact row in the old file has none copied, and its licenses still are.
         /// </summary>
         private bool DBUpdate(string pDir)
         {
@@ -486,14 +485,17 @@ namespace ValtaTix
             }
             if (!DumpAdress2(OldDBCommand))
             {
+                OldDBConnection.Close();
                 return false;
             }
             if (!DumpContact2(OldDBCommand))
             {
+                OldDBConnection.Close();
                 return false;
             }
             if (!DumpLicenses2(OldDBCommand))
             {
+                OldDBConnection.Close();
                 return false;
             }
             OldDBConnection.Close();
@@ -543,6 +545,7 @@ namespace ValtaTix
                 }
                 catch
                 {
+                    dr.Close();
                     OnError("Failed to save license with: " + sSqlIns);
                     return false;
                 }
@@ -565,11 +568,11 @@ namespace ValtaTix
                 OnError("Failed to get contacts from database");
                 return false;
             }
-            // A missing contact is treated as a failure here, which stops the migration before any
-            // licenses are copied.
+            // A missing contact leaves nothing to copy here; the licenses are copied after it.
             if (!dr.Read())
             {
-                return false;
+                dr.Close();
+                return true;
             }
             //ExsistingContact
             string sSqlIns = "INSERT INTO contacts (DataValid,CustomerNo,Salutation,FirstName,SecondName,LastName,Mail,WorkPhone,Fax,Pager,Mobile,HostID) VALUES ("
@@ -595,6 +598,7 @@ namespace ValtaTix
             }
             catch
             {
+                dr.Close();
                 OnError("Failed to save contacts with: " + sSqlIns);
                 return false;
             }
@@ -617,11 +621,11 @@ namespace ValtaTix
                 OnError("Failed to get adresses from database");
                 return false;
             }
-            // A missing address makes DBUpdate fail at its first step, before contacts or licenses
-            // are copied.
+            // A missing address leaves nothing to copy here; contacts and licenses follow.
             if (!dr.Read())
             {
-                return false;
+                dr.Close();
+                return true;
             }
             //ExistingAddress
             string sSqlIns = "INSERT INTO adresses (DataValid,City,Company,CityPcode,Country,Department,PBox,PBoxPcode,State,Street,JobFunction,Web,HostID) VALUES ("
@@ -648,6 +652,7 @@ namespace ValtaTix
             }
             catch
             {
+                dr.Close();
                 OnError("Failed to save address with: " + sSqlIns);
                 return false;
             }
@@ -922,8 +927,8 @@ namespace ValtaTix
                     tmpLic.DataValid = false;
                 tmpLic.License = dr.GetString(2);
                 // The state column holds the enum's integer value, as SaveLicense writes
-                // (int)LicenceState. Only 0 to 3 are mapped; any other number, including 4 for
-                // Fault, leaves the new Lic at its default of None.
+                // (int)LicenceState. Only 0 to 4 are mapped; any other number leaves the new Lic at
+                // its default of None.
                 Int16 tmpState = dr.GetInt16(3);
                 switch (tmpState)
                 {
@@ -938,6 +943,9 @@ namespace ValtaTix
                         break;
                     case 3:
                         tmpLic.LicenceState = ELicenseState.Invalid;
+                        break;
+                    case 4:
+                        tmpLic.LicenceState = ELicenseState.Fault;
                         break;
                 }
                 tmpState = dr.GetInt16(4);
@@ -1181,10 +1189,9 @@ namespace ValtaTix
             }
             if (lic.id == "0")
             {
-                // A new row's id is found by a LIKE match on the license text, not by the insert
-                // itself. A license that is a substring of an older one, or that contains % or _,
-                // can match an earlier row, and the first match is the one taken.
-                mDB3Command.CommandText = "SELECT id FROM licenses WHERE license like @LicensePattern LIMIT 1";
+                // A new row's id is found by a LIKE match on the license text. The row just
+                // inserted matches itself and has the highest id, so the newest match is taken.
+                mDB3Command.CommandText = "SELECT id FROM licenses WHERE license like @LicensePattern ORDER BY id DESC LIMIT 1";
                 mDB3Command.Parameters.Clear();
                 mDB3Command.Parameters.AddWithValue("@LicensePattern", "%" + lic.License + "%");
                 IDataReader dr = mDB3Command.ExecuteReader();

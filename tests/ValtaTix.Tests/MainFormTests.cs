@@ -53,6 +53,10 @@ namespace ValtaTix.Tests
             Ui.Run(() =>
             {
                 Ui.EmptyStore();
+                string oldFolder = Ui.DataDir + "/data/log/old";
+                System.IO.Directory.CreateDirectory(oldFolder);
+                System.IO.Directory.SetLastWriteTime(oldFolder, DateTime.Now.AddDays(-20));
+                System.IO.Directory.SetLastAccessTime(oldFolder, DateTime.Now.AddDays(-20));
                 using (MainForm form = Ui.Start())
                 {
                     Assert.True(Ui.Find<Control>(form, "pnTaskCooser").Visible);
@@ -73,7 +77,15 @@ namespace ValtaTix.Tests
                     Assert.Equal(1L, cmd.ExecuteScalar());
                 }
                 Assert.Single(System.IO.Directory.GetFiles(Ui.DataDir + "/data/log", "*_" + OS6Security.GetCurrentPid() + ".log"));
+                Assert.True(System.IO.Directory.Exists(oldFolder));
             });
+        }
+
+        [Fact]
+        public void LibraryResolverLeavesAnAssemblyMissingFromItsFoldersToTheRuntime()
+        {
+            DLLoader.Path = new string[] { System.IO.Path.GetTempPath() };
+            Assert.Null(DLLoader.Load(null, new ResolveEventArgs(typeof(LimaForms.KeyBox).Assembly.FullName)));
         }
 
         [Fact]

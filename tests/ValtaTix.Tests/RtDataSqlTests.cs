@@ -97,5 +97,30 @@ namespace ValtaTix.Tests
             Assert.Empty(other.License);
             Assert.Empty(mErrors);
         }
+
+        [Fact]
+        public void LicenceWithAKeyStoredBeforeGetsARowOfItsOwnAndFaultIsKept()
+        {
+            RtDataSql rt = Open("HOST1");
+            List<RtDataSql.Lic> saved = new List<RtDataSql.Lic>();
+            foreach (RtDataSql.ELicenseState state in new[] { RtDataSql.ELicenseState.Pending, RtDataSql.ELicenseState.Fault })
+            {
+                RtDataSql.Lic lic = new RtDataSql.Lic();
+                lic.id = "0";
+                lic.License = "ABCD-1234-EFGH-5678-IJKL-9012";
+                lic.LicenceState = state;
+                lic.RequestTimestamp = 639000000000000000;
+                lic.contact = "0";
+                lic.adress = "0";
+                Assert.True(rt.SaveLicense(lic));
+                saved.Add(lic);
+            }
+            Assert.NotEqual(saved[0].id, saved[1].id);
+
+            RtDataSql again = Open("HOST1");
+            Assert.Equal(2, again.License.Count);
+            Assert.Equal(RtDataSql.ELicenseState.Pending, again.License.Find(l => l.id == saved[0].id).LicenceState);
+            Assert.Equal(RtDataSql.ELicenseState.Fault, again.License.Find(l => l.id == saved[1].id).LicenceState);
+        }
     }
 }
