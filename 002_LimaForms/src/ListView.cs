@@ -29,7 +29,7 @@ namespace LimaForms
             if (e.Button == System.Windows.Forms.MouseButtons.Right)
             {
                 // Shows the menu at the click point as soon as the button goes down.
-                this.ContextMenuStrip.Show(e.Location);
+                this.ContextMenuStrip.Show(this, e.Location);
             }
         }
 

@@ -28,6 +28,7 @@ namespace LimaForms
             g.DrawLine(pen, pp2, pp3);
 
             /* Beige light border */
+            pen.Dispose();
             pen = new Pen(Color.FromName("Beige"), 1);
             // Beige stops one pixel short so it does not cover the gray corners.
             pp = new Point(0, 0 + this.Height - 2);
@@ -36,6 +37,7 @@ namespace LimaForms
             g.DrawLine(pen, pp, pp2);
             g.DrawLine(pen, pp2, pp3);
 
+            pen.Dispose();
             g.Dispose();
         }
     }

@@ -45,6 +45,7 @@ namespace LimaForms
         //nach Änderung
         protected override void OnTextChanged(EventArgs e)
         {
+            base.OnTextChanged(e);
             // The lock skips any change raised while handlers run, so a handler that sets Text
             // does not re-enter this method.
             if (mTextChangeLock)

@@ -33,6 +33,8 @@ namespace ValtaTix.Tests
                 {
                     KeyBox keyBox = ShowKeyBox(form, events);
                     LimaForms.TextBox first = Ui.Find<LimaForms.TextBox>(keyBox, "tbKey0");
+                    List<string> texts = new List<string>();
+                    first.TextChanged += (s, e) => texts.Add(first.Text);
                     first.Focus();
                     Ui.Pump(50);
                     foreach (string typed in new[] { "A", "B", "-", "C", "1" })
@@ -41,6 +43,7 @@ namespace ValtaTix.Tests
                         Ui.Pump(20);
                     }
                     Assert.Equal("ABC1", first.Text);
+                    Assert.Equal(new[] { "A", "AB", "AB-", "AB", "ABC", "ABC1" }, texts);
                     Assert.Equal(new[] { "unfilled", "unfilled", "invalid", "unfilled", "unfilled" }, events);
                     Assert.True(Ui.Find<LimaForms.TextBox>(keyBox, "tbKey1").Focused);
                 }

@@ -200,6 +200,11 @@ namespace ValtaTix.Tests
                     list.ContextMenuStrip.Items[0].PerformClick();
                     Assert.Equal(R.HostName + " " + Environment.MachineName + Environment.NewLine
                         + R.HostID + " " + list.Items[1].SubItems[1].Text + Environment.NewLine, Clipboard.GetText());
+
+                    typeof(Control).GetMethod("OnMouseDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(list, new object[] { new MouseEventArgs(MouseButtons.Right, 1, 10, 20, 0) });
+                    Assert.Equal(list.PointToScreen(new System.Drawing.Point(10, 20)), list.ContextMenuStrip.Location);
+                    list.ContextMenuStrip.Close();
                 }
             });
         }
