@@ -45,8 +45,9 @@ namespace ValtaTix
             }
             else
             {
-                Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH") + ";" + System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\lib");
-                DLLoader.Path = new string[] { System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\lib" };
+                string tLibDir = System.IO.Path.GetDirectoryName(Application.ExecutablePath) + "\\lib";
+                Environment.SetEnvironmentVariable("PATH", Environment.GetEnvironmentVariable("PATH") + ";" + tLibDir);
+                DLLoader.Path = new string[] { tLibDir };
                 AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(DLLoader.Load);
                 Application.SetCompatibleTextRenderingDefault(false);
                 Application.Run(new MainForm());
