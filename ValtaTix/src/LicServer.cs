@@ -115,9 +115,9 @@ namespace ValtaTix
         {
             try
             {
-                // Reporting "0" with the start action tells listeners the step has begun. Its
-                // result is not used.
-                ProcessServerFault("0", SrvAction.Login);
+                // Reporting SRV_NO_ERROR with the start action tells listeners the step has
+                // begun. Its result is not used.
+                ProcessServerFault(SRV_NO_ERROR, SrvAction.Login);
 
                 String sTmp;
                 // If the reply is not a session, the fault code in sTmp decides the result.
@@ -137,7 +137,7 @@ namespace ValtaTix
         {
             try
             {
-                ProcessServerFault("0", SrvAction.Logout);
+                ProcessServerFault(SRV_NO_ERROR, SrvAction.Logout);
 
                 if (ProcessServerFault(mLicServer.logout(mSessionId), SrvAction.LogoutCompleted))
                     return true;
@@ -160,7 +160,7 @@ namespace ValtaTix
             {
                 if (Login())
                 {
-                    ProcessServerFault("0", SrvAction.GetAppSearchInfo);
+                    ProcessServerFault(SRV_NO_ERROR, SrvAction.GetAppSearchInfo);
                     string comp;
 
                     FindBy = mLicServer.getAppSearchInfo(mSessionId, Application.ToString(), out P1, out comp);
@@ -192,7 +192,7 @@ namespace ValtaTix
 
                 if (Login())
                 {
-                    ProcessServerFault("0", SrvAction.SetLicenseRequest);
+                    ProcessServerFault(SRV_NO_ERROR, SrvAction.SetLicenseRequest);
                     // Success needs both a "0" fault from the request and a successful Logout; the
                     // single & logs out after a fault too.
                     if (ProcessServerFault(mLicServer.setLicenseRequest(mSessionId, pLicKey, mHostID, mHostName, tAddr), SrvAction.SetLicenseRequestCompleted) & Logout())
@@ -213,7 +213,7 @@ namespace ValtaTix
             {
                 if (Login())
                 {
-                    ProcessServerFault("0", SrvAction.GetLicense);
+                    ProcessServerFault(SRV_NO_ERROR, SrvAction.GetLicense);
                     String sig;
 
                     // The out value named sig is treated as the fault code.
@@ -248,7 +248,7 @@ namespace ValtaTix
             {
                 if (Login())
                 {
-                    ProcessServerFault("0", SrvAction.GetKeyInfo);
+                    ProcessServerFault(SRV_NO_ERROR, SrvAction.GetKeyInfo);
 
 
                     String comp;
