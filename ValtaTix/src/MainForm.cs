@@ -105,7 +105,7 @@ namespace ValtaTix
     private System.Windows.Forms.ListView lbLicView;
     private System.Windows.Forms.ColumnHeader Licensekey;
     private System.Windows.Forms.ColumnHeader LicenseState;
-    private System.Windows.Forms.ColumnHeader columnHeader1;
+    private System.Windows.Forms.ColumnHeader RequestDate;
     private System.ComponentModel.BackgroundWorker brWorker;
     private System.Windows.Forms.Button btnAbout;
     private System.Windows.Forms.RadioButton rbTaskChooserHostInfo;
@@ -785,7 +785,7 @@ namespace ValtaTix
       
       if ((tbContactName1.Text != "") && (tbContactSName.Text != "") && (tbContactMail.Text != ""))
       {
-          eMailBool = System.Text.RegularExpressions.Regex.IsMatch(tbContactMail.Text, @"^.*\@.*\..{2,}$");
+          eMailBool = Regex.IsMatch(tbContactMail.Text, @"^.*\@.*\..{2,}$");
           if (eMailBool)
           {
               btnNext.Enabled = true;
@@ -814,10 +814,10 @@ namespace ValtaTix
       int newIndex = 0;
 
       // reset mMBox before doing anything else
-      bool tMMBoxVisible = ((mMBox.Visible));
+      bool tMMBoxVisible = mMBox.Visible;
       if (mMBox.Visible)
       {
-        mMBox.Visible = (false);
+        mMBox.Visible = false;
       } 
       this.Refresh();
 
@@ -963,7 +963,7 @@ namespace ValtaTix
       int newIndex = 0;
       if (mMBox.Visible)
       {
-        mMBox.Visible = (false);
+        mMBox.Visible = false;
       }
       this.Refresh();
       switch (mPanelIndex)
@@ -1208,7 +1208,7 @@ namespace ValtaTix
     {
       if (mMBox.Visible)
       {
-        mMBox.Visible = (false);
+        mMBox.Visible = false;
       }
       this.Refresh();
       mAbout.Text = "BRAMETRA-LicenseClient " + mVersion;
@@ -1279,7 +1279,6 @@ namespace ValtaTix
       while (splash == null || splash.GetUpMilliseconds() < 1000) System.Threading.Thread.Sleep(250);
 
       SplashThread.Abort();      
-      return;
     }
 
     /// <summary>
@@ -1358,7 +1357,7 @@ namespace ValtaTix
       this.lbLicView = new LimaForms.ListView();
       this.Licensekey = new System.Windows.Forms.ColumnHeader();
       this.LicenseState = new System.Windows.Forms.ColumnHeader();
-      this.columnHeader1 = new System.Windows.Forms.ColumnHeader();
+      this.RequestDate = new System.Windows.Forms.ColumnHeader();
       this.laLicViewTop = new System.Windows.Forms.Label();
       this.mMBox = new LimaForms.MessageBox();
       this.statusStripBar = new LimaForms.ProgressBar();
@@ -1708,7 +1707,7 @@ namespace ValtaTix
       this.lbLicView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
             this.Licensekey,
             this.LicenseState,
-            this.columnHeader1});
+            this.RequestDate});
       this.lbLicView.HeaderStyle = System.Windows.Forms.ColumnHeaderStyle.Nonclickable;
       resources.ApplyResources(this.lbLicView, "lbLicView");
       this.lbLicView.Name = "lbLicView";
