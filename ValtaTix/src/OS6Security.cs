@@ -4,7 +4,6 @@ using System.Security.Principal;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Management;
-using ValtaTix;
 
 namespace ValtaTix
 {
@@ -74,7 +73,7 @@ namespace ValtaTix
         {
             // Major version 6 and above is Vista or later, where elevation is separate from group
             // membership.
-            return (Environment.OSVersion.Version.Major > 5) ? true : false;
+            return Environment.OSVersion.Version.Major > 5;
         }
 
         /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using ValtaTix;
 using System.Diagnostics;
 using System.Threading;
 
