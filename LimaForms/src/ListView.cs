@@ -53,7 +53,6 @@ namespace LimaForms
             {
                 // With nothing selected the clipboard still gets a single line break, because
                 // SetText does not accept an empty string.
-                stringBuilder.Append("");
                 stringBuilder.AppendLine();
             }
             Clipboard.SetText(stringBuilder.ToString());

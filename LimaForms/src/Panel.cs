@@ -21,9 +21,9 @@ namespace LimaForms
 
             // Gray runs along the bottom and right edges and beige along the top and left, giving
             // a raised look; the last visible pixel is at Width - 1 and Height - 1.
-            pp = new Point(0, 0 + this.Height - 1);
-            pp2 = new Point(0 + this.Width - 1, 0 + this.Height - 1);
-            pp3 = new Point(0 + this.Width - 1, 0);
+            pp = new Point(0, this.Height - 1);
+            pp2 = new Point(this.Width - 1, this.Height - 1);
+            pp3 = new Point(this.Width - 1, 0);
             g.DrawLine(pen, pp, pp2);
             g.DrawLine(pen, pp2, pp3);
 
@@ -31,9 +31,9 @@ namespace LimaForms
             pen.Dispose();
             pen = new Pen(Color.FromName("Beige"), 1);
             // Beige stops one pixel short so it does not cover the gray corners.
-            pp = new Point(0, 0 + this.Height - 2);
+            pp = new Point(0, this.Height - 2);
             pp2 = new Point(0, 0);
-            pp3 = new Point(0 + this.Width - 2, 0);
+            pp3 = new Point(this.Width - 2, 0);
             g.DrawLine(pen, pp, pp2);
             g.DrawLine(pen, pp2, pp3);
 

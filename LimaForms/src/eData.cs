@@ -19,7 +19,7 @@ namespace LimaForms
     }
 
     /// <summary>
-    /// Not used by the code above.
+    /// ProgressBar's Mode: None leaves the bar empty, Pending runs it.
     /// </summary>
     public enum ActionMode { None = 0, Pending };
 }
